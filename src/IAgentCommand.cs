@@ -6,5 +6,5 @@ namespace ComputerUse.WindowsHost;
 internal interface IAgentCommand
 {
     Task<AgentPreflight> PreflightAsync(string profile, CancellationToken cancellation);
-    Task<string> SetupPromptAsync(string profile, CancellationToken cancellation);
+    Task<string> SetupPromptAsync(string? profile, CancellationToken cancellation);
 }

@@ -276,5 +276,9 @@ internal enum Msg
     CommonCopyFailed,
     AboutLocal,
     CommonOk,
-    CommonCancel
+    CommonCancel,
+    ClientsLimitedBrowser,
+    ClientsLimitedNormal,
+    ClientsAdvancedHelp,
+    ClientsAdvancedHideHelp
 }

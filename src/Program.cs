@@ -12,11 +12,26 @@ internal static class ApplicationConfiguration {
     public static void Initialize() {
         System.Windows.Forms.Application.EnableVisualStyles();
         System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
+#if NETCOREAPP
         System.Windows.Forms.Application.SetHighDpiMode(System.Windows.Forms.HighDpiMode.SystemAware);
+#endif
     }
 }
 
 namespace ComputerUse.WindowsHost {
+
+internal static class Program
+{
+    /// <summary>Starts the runtime from the package root given as the first argument, then shows the settings window.</summary>
+    [STAThread]
+    private static void Main(string[] args)
+    {
+        ApplicationConfiguration.Initialize();
+        using var host = new HostApplication(args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory);
+        host.Start();
+        System.Windows.Forms.Application.Run(new SettingsForm(host, new AgentCommand(host.Command)));
+    }
+}
 
 internal sealed record AgentProfile(string Name, string State);
 
