@@ -96,10 +96,11 @@ internal sealed class HostApplication : ISettingsHost, IDisposable
         {
             try
             {
-                var input = _process?.StandardInput.BaseStream;
-                input?.Write(line, 0, line.Length);
-                input?.Flush();
-                return input is not null;
+                if (_process is null) return false;
+                var input = _process.StandardInput.BaseStream;
+                input.Write(line, 0, line.Length);
+                input.Flush();
+                return true;
             }
             catch (Exception ex) when (ex is IOException or InvalidOperationException)
             {
