@@ -12,7 +12,7 @@ public sealed class ClientsPaneTests
     private static readonly ClientInfo RestrictedClient = new("7f3a9c21-5b8e", "Desk", ["work"], false, ["file:///opt/My%20App/app", "notes"], false, false);
 
     [Fact]
-    public void UpdateShowsARestrictedClientAndAGrantedOne()
+    public void UpdateShowsARestrictedClientAndAGrantedOne() => StandIn.OnWindowThread(() =>
     {
         var card = new ClientCard(RestrictedClient.Id);
         card.Update(RestrictedClient, ClientGrantState.Idle, true, false, false, false);
@@ -26,7 +26,7 @@ public sealed class ClientsPaneTests
         Assert.Equal(L10n.T(Msg.ClientsGrantSucceeded), card.FeedbackLabel.Text);
         Assert.False(card.GrantButton.Enabled);
         Assert.StartsWith(L10n.F(Msg.ClientsDetailLine, L10n.T(Msg.ClientsDesktopApps), L10n.T(Msg.ClientsAllApps)), card.ScopeLabel.Text);
-    }
+    });
 
     [Fact]
     public void TheSharedRulesHoldTheirEdges()
@@ -41,7 +41,7 @@ public sealed class ClientsPaneTests
     }
 
     [Fact]
-    public async Task ThePaneFollowsTheHostsClientsAndTogglesAdvancedDetails()
+    public void ThePaneFollowsTheHostsClientsAndTogglesAdvancedDetails() => StandIn.OnWindowThread(() =>
     {
         using var host = StandIn.StartHost(out _);
         var pane = new ClientsPane(host);
@@ -55,12 +55,12 @@ public sealed class ClientsPaneTests
         Assert.True(cards[0].Expanded);
         cards[0].AdvancedButton.PerformClick();
         Assert.False(cards[0].Expanded);
-        await host.RevokeAsync(StandIn.BrowserOnly);
+        host.RevokeAsync(StandIn.BrowserOnly).Wait();
         StandIn.Until(() => host.Clients.Count == 2);
         pane.RefreshCards();
         Assert.DoesNotContain(pane.Controls.OfType<ClientCard>(), card => card.ClientId == StandIn.BrowserOnly);
         host.Dispose();
         pane.RefreshCards();
         Assert.Contains(pane.Controls.OfType<Label>(), label => label.Visible && label.Text == L10n.T(Msg.ClientsNotRunning));
-    }
+    });
 }

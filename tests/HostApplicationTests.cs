@@ -27,9 +27,10 @@ public sealed class HostApplicationTests
         StandIn.Until(() => host.ServiceStatus == L10n.T(Msg.StatusReady) && !host.IsPaused);
         await host.EmergencyStopAsync();
         StandIn.Until(() => host.ServiceStatus == L10n.T(Msg.StatusEmergencyStopped) && host.IsPaused);
-        var restart = host.RestartServicesAsync();
-        Assert.True(host.IsBusy);
-        await restart;
+        var wasBusy = false;
+        host.Changed += (_, _) => wasBusy |= host.IsBusy;
+        await host.RestartServicesAsync();
+        Assert.True(wasBusy);
         StandIn.Until(() => host.ServiceStatus == L10n.T(Msg.StatusReady) && !host.IsPaused && !host.IsBusy);
     }
 

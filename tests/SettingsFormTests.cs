@@ -13,14 +13,14 @@ public sealed class SettingsFormTests
         => parent.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
 
     [Fact]
-    public async Task TheWindowShowsItsPanesFollowsTheHostAndChecksAProfile()
+    public void TheWindowShowsItsPanesFollowsTheHostAndChecksAProfile() => StandIn.OnWindowThread(() =>
     {
         using var host = StandIn.StartHost(out _);
         using var form = new SettingsForm(host, new AgentCommand(host.Command));
         form.Show();
         Assert.Equal(["Status", "Clients", "Connect"], All(form).OfType<TabPage>().Select(page => page.Text));
         Assert.Contains(All(form), control => control.Text == L10n.F(Msg.ClientsDetailLine, L10n.T(Msg.StatusPipe), host.PipeName));
-        await host.TogglePauseAsync();
+        host.TogglePauseAsync().Wait();
         StandIn.Until(() => All(form).Any(control => control.Text == L10n.T(Msg.TrayResume)));
         All(form).OfType<TabControl>().Single().SelectedIndex = 2;
         var profile = All(form).OfType<ComboBox>().Single();
@@ -31,5 +31,5 @@ public sealed class SettingsFormTests
             StandIn.Until(() => All(form).Any(control => control.Text == L10n.T(state)));
         }
         Assert.Equal(["spare", "work"], profile.Items.Cast<string>());
-    }
+    });
 }
