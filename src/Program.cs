@@ -67,7 +67,7 @@ internal sealed class AgentCommand(PackageCommand command) : IAgentCommand
             cancellation);
         // Every listed profile must also pass the name rule, and the report must name exactly the
         // profile that was requested.
-        var versionValid = report.SchemaVersion == 1
+        var reportValid = report.SchemaVersion == 1
             && !string.IsNullOrEmpty(report.Version)
             && !string.IsNullOrEmpty(report.Platform)
             && report.Host is not null
@@ -77,7 +77,7 @@ internal sealed class AgentCommand(PackageCommand command) : IAgentCommand
             && report.Profile is not null
             && report.Profile.Name == profile;
         // Any other state, including null, falls through to the throw.
-        if (versionValid && report.Profile.State is
+        if (reportValid && report.Profile.State is
             "missing" or "invalid" or "unverified" or "valid" or "unauthorized")
             return report;
         throw new UpdateFailure("output");
