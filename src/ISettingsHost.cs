@@ -26,7 +26,7 @@ internal interface ISettingsHost
     Task RevokeAsync(string clientId);
     /// <summary>
     /// Reports per-client grant progress using the ClientGrantState values declared in
-    /// ClientsPage.cs.
+    /// ClientGrantState.cs.
     /// </summary>
     ClientGrantState GrantState(string clientId);
     long GrantRevision { get; }
