@@ -7,7 +7,6 @@
  * The buttons and labels are exposed as properties for the code that owns the card.
  */
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;

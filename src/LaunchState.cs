@@ -2,8 +2,6 @@
  * Names the launch-at-login states, including a registration elsewhere and one disabled by the
  * system.
  */
-using System.Windows.Forms;
-
 namespace ComputerUse.WindowsHost;
 
 internal enum LaunchState

@@ -1,8 +1,6 @@
 /*
  * Names the panes the settings window can navigate between.
  */
-using System.Windows.Forms.Design;
-
 namespace ComputerUse.WindowsHost;
 
 internal enum SettingsPage

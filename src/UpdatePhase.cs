@@ -1,9 +1,6 @@
 /*
  * Lists the stages that an update check and its download move through.
  */
-using System.Net.Http;
-using System.Windows.Forms;
-
 namespace ComputerUse.WindowsHost;
 
 internal enum UpdatePhase
