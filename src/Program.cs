@@ -7,6 +7,7 @@
  */
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 internal static class ApplicationConfiguration {
     public static void Initialize() {
@@ -52,14 +53,14 @@ internal sealed class AgentCommand(PackageCommand command) : IAgentCommand
     /// anchor rejects a trailing newline. For example, "work-1" passes, while "" and "a b" fail.
     /// </summary>
     internal static bool ValidProfile(string value)
-        => System.Text.RegularExpressions.Regex.IsMatch(
+        => Regex.IsMatch(
             value,
             "\\A[a-zA-Z0-9_-]{1,64}\\z",
-            System.Text.RegularExpressions.RegexOptions.CultureInvariant);
+            RegexOptions.CultureInvariant);
 
-    public async System.Threading.Tasks.Task<AgentPreflight> PreflightAsync(
+    public async Task<AgentPreflight> PreflightAsync(
         string profile,
-        System.Threading.CancellationToken cancellation)
+        CancellationToken cancellation)
     {
         ValidateProfile(profile);
         var report = await command.RunJsonAsync<AgentPreflight>(
@@ -83,9 +84,9 @@ internal sealed class AgentCommand(PackageCommand command) : IAgentCommand
         throw new UpdateFailure("output");
     }
 
-    public async System.Threading.Tasks.Task<string> SetupPromptAsync(
+    public async Task<string> SetupPromptAsync(
         string? profile,
-        System.Threading.CancellationToken cancellation)
+        CancellationToken cancellation)
     {
         // A null profile asks for the general prompt, so the --profile option is left out.
         if (profile is not null) ValidateProfile(profile);
@@ -118,6 +119,6 @@ internal sealed record ApprovalDetails(
     string ClientName,
     string IdentifierLabel,
     string Identifier,
-    System.Collections.Generic.IReadOnlyList<ApprovalSection> Sections);
+    IReadOnlyList<ApprovalSection> Sections);
 
 }
