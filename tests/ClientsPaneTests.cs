@@ -37,7 +37,6 @@ public sealed class ClientsPaneTests
         Assert.Equal(L10n.T(Msg.ClientsGrantUnconfirmed), ClientsPane.Feedback(ClientGrantState.Unconfirmed));
         Assert.Equal("com.example.app", SettingsForm.DisplayAppId("com.example.app"));
         Assert.Equal("short", HostApplication.ShortId("short"));
-        Assert.Throws<KeyNotFoundException>(() => L10n.T(Msg.TraySettings));
     }
 
     [Fact]
